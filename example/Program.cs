@@ -19,7 +19,7 @@ static class Program {
         if (args[0] == "overlay") return Overlay(args[1], args.Length > 2 && args[2] == "rounds");
 
         Paths.ConfigPath = args[0];
-        Load<KeyboardJoin.Plugin>(KeyboardJoin.Plugin.Guid);
+        Chainloader.Load<KeyboardJoin.Plugin>(KeyboardJoin.Plugin.Guid);
         var handler = new GameObject("ControllerHandler").AddComponent<ControllerHandler>();
         // One frame a key: that key alone is down.
         for (int i = 1; i < args.Length; i++) {
@@ -35,12 +35,6 @@ static class Program {
         return 0;
     }
 
-    // As the chainloader does: the plugin on a GameObject, then its entry in the plugin table.
-    static void Load<T>(string guid) where T : BaseUnityPlugin {
-        var plugin = new GameObject(guid).AddComponent<T>();
-        Chainloader.PluginInfos[guid] = new PluginInfo { Instance = plugin };
-    }
-
     static int Overlay(string folder, bool rounds) {
         Paths.ConfigPath = folder;
         // What the game holds that the helpers look for.
@@ -53,7 +47,7 @@ static class Program {
         new GameObject("ControllerHandler").AddComponent<ControllerHandler>().colors =
             new[] { new Material { color = new Color(1f, 0.25f, 0.25f) }, new Material { color = new Color(0.25f, 0.5f, 1f) } };
         if (rounds) {
-            Load<StickRounds.Plugin>("stickfight.stickrounds");
+            Chainloader.Load<StickRounds.Plugin>("stickfight.stickrounds");
             StickRounds.RoundsMode.Active = true;
         }
 

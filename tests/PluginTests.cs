@@ -1,4 +1,5 @@
 using System.IO;
+using BepInEx.Bootstrap;
 using KeyboardJoin;
 using UnityEngine;
 using Xunit;
@@ -14,7 +15,7 @@ public class PluginTests : World {
 
     [Fact]
     public void LoadBindsEnterAndSavesIt() {
-        Load<Plugin>(Plugin.Guid);
+        Chainloader.Load<Plugin>(Plugin.Guid);
         Assert.Equal(JoinKey.Enter, Plugin.Key.Value);
         string file = File.ReadAllText(Path.Combine(Folder, Cfg));
         Assert.Contains("[Keyboard]\n# The key that adds a keyboard player.", file);
@@ -28,7 +29,7 @@ public class PluginTests : World {
     [InlineData("KeyboardJoin = On\nJoinKey = Space", JoinKey.Space)]
     public void OldSettingsAreCarriedOverOnce(string old, JoinKey expected) {
         string path = Write(Cfg, "[Keyboard]\n" + old + "\n");
-        Load<Plugin>(Plugin.Guid);
+        Chainloader.Load<Plugin>(Plugin.Guid);
         Assert.Equal(expected, Plugin.Key.Value);
         string file = File.ReadAllText(path);
         Assert.Contains("JoinKey = " + expected, file);
@@ -37,7 +38,7 @@ public class PluginTests : World {
 
     [Fact]
     public void OnlyTheChosenKeyJoins() {
-        Load<Plugin>(Plugin.Guid);
+        Chainloader.Load<Plugin>(Plugin.Guid);
         new GameObject("ControllerHandler").AddComponent<ControllerHandler>();
 
         Plugin.Key.Value = JoinKey.Space;

@@ -1,3 +1,4 @@
+using BepInEx.Bootstrap;
 using BepInEx.Configuration;
 using SFQoL;
 using StickRounds;
@@ -22,7 +23,7 @@ public class SharedTests : World {
 
     [Fact]
     public void ProbesFollowStickRoundsFlags() {
-        Load<StickRounds.Plugin>("stickfight.stickrounds");
+        Chainloader.Load<StickRounds.Plugin>("stickfight.stickrounds");
         RoundsMode.Armed = true;
         Assert.True(Compat.Rounds);
         Assert.False(Compat.RoundsMatch);
@@ -44,7 +45,7 @@ public class SharedTests : World {
         RoundsMode.Active = CardPick.Picking = true;
         Time.frameCount = 1;
         Assert.False(Compat.Rounds || Compat.CardScreen);
-        Load<StickRounds.Plugin>("stickfight.stickrounds");
+        Chainloader.Load<StickRounds.Plugin>("stickfight.stickrounds");
         Time.frameCount = 2;
         Assert.True(Compat.Rounds && Compat.CardScreen);
 
@@ -52,7 +53,7 @@ public class SharedTests : World {
         RoundsMode.Active = true;
         Time.frameCount = 2;
         Assert.False(Compat.Rounds);
-        Load<StickRounds.Plugin>("stickfight.stickrounds");
+        Chainloader.Load<StickRounds.Plugin>("stickfight.stickrounds");
         Assert.False(Compat.Rounds);
     }
 

@@ -31,9 +31,6 @@ public abstract class World {
                 f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
     }
 
-    protected void Load<T>(string guid) where T : BaseUnityPlugin
-        => Chainloader.PluginInfos[guid] = new PluginInfo { Instance = new GameObject(guid).AddComponent<T>() };
-
     protected string Write(string name, string text) {
         Directory.CreateDirectory(Folder);
         File.WriteAllText(Path.Combine(Folder, name), text);

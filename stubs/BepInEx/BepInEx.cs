@@ -44,6 +44,10 @@ namespace BepInEx {
 namespace BepInEx.Bootstrap {
     public static class Chainloader {
         public static readonly Dictionary<string, PluginInfo> PluginInfos = new Dictionary<string, PluginInfo>();
+
+        // The host's call: the plugin on a GameObject (which runs its Awake), then its entry in the table.
+        public static void Load<T>(string guid) where T : BaseUnityPlugin
+            => PluginInfos[guid] = new PluginInfo { Instance = new GameObject(guid).AddComponent<T>() };
     }
 }
 
