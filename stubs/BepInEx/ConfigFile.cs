@@ -46,11 +46,10 @@ namespace BepInEx.Configuration {
             foreach (string raw in File.ReadAllLines(path)) {
                 string line = raw.Trim();
                 if (line.Length == 0 || line.StartsWith("#")) continue;
+                int eq = line.IndexOf('=');
                 if (line.StartsWith("[") && line.EndsWith("]")) section = line.Substring(1, line.Length - 2).Trim();
-                else if (line.IndexOf('=') > 0) {
-                    int eq = line.IndexOf('=');
+                else if (eq > 0)
                     OrphanedEntries[new ConfigDefinition(section, line.Substring(0, eq).Trim())] = line.Substring(eq + 1).Trim();
-                }
             }
         }
 
