@@ -70,13 +70,13 @@ namespace BepInEx.Configuration {
         }
 
         public void Save() {
-            var lines = entries.Select(e => (e.Definition, (e.Description == null ? "" : "# " + e.Description + "\n")
+            var lines = entries.Select(e => (def: e.Definition, text: (e.Description == null ? "" : "# " + e.Description + "\n")
                     + e.Definition.Key + " = " + Convert.ToString(e.BoxedValue, CultureInfo.InvariantCulture)))
-                .Concat(OrphanedEntries.Select(o => (o.Key, o.Key.Key + " = " + o.Value)));
+                .Concat(OrphanedEntries.Select(o => (def: o.Key, text: o.Key.Key + " = " + o.Value)));
             var sb = new StringBuilder();
-            foreach (var section in lines.GroupBy(l => l.Item1.Section)) {
+            foreach (var section in lines.GroupBy(l => l.def.Section)) {
                 sb.Append('[').Append(section.Key).Append("]\n");
-                foreach (var l in section) sb.Append(l.Item2).Append('\n');
+                foreach (var l in section) sb.Append(l.text).Append('\n');
                 sb.Append('\n');
             }
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
