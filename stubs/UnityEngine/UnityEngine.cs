@@ -38,11 +38,10 @@ namespace UnityEngine {
     public class Object {
         // Every object made, for FindObjectsOfTypeAll.
         public static readonly List<Object> All = new List<Object>();
-        string own;
 
         public Object() { All.Add(this); }
 
-        public virtual string name { get => own; set => own = value; }
+        public virtual string name { get; set; }
 
         public static void DontDestroyOnLoad(Object o) { } // no scene is ever unloaded here
     }
